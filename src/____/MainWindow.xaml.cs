@@ -108,16 +108,16 @@ namespace らくカレ
                 new Holiday { Date = new DateTime(currentMonth.Year, 1, 1), Remark = "元日" },
                 new Holiday { Date = new DateTime(currentMonth.Year, 2, 11), Remark = "建国記念の日" },
                 new Holiday { Date = new DateTime(currentMonth.Year, 2, 23), Remark = "天皇誕生日" },
-                new Holiday { Date = new DateTime(currentMonth.Year, 3, 20), Remark = "春分の日" },
+                new Holiday { Date = new DateTime(currentMonth.Year, 3, (int)(20.8431 + 0.242194 * (currentMonth.Year - 1980)) - (currentMonth.Year - 1980) / 4), Remark = "春分の日" },
                 new Holiday { Date = new DateTime(currentMonth.Year, 4, 29), Remark = "昭和の日" },
                 new Holiday { Date = new DateTime(currentMonth.Year, 5, 3), Remark = "憲法記念日" },
                 new Holiday { Date = new DateTime(currentMonth.Year, 5, 4), Remark = "みどりの日" },
                 new Holiday { Date = new DateTime(currentMonth.Year, 5, 5), Remark = "こどもの日" },
-                new Holiday { Date = new DateTime(currentMonth.Year, 7, 21), Remark = "海の日" },
+                new Holiday { Date = GetNthMonday(currentMonth.Year, 7, 3), Remark = "海の日" },
                 new Holiday { Date = new DateTime(currentMonth.Year, 8, 11), Remark = "山の日" },
-                new Holiday { Date = new DateTime(currentMonth.Year, 9, 15), Remark = "敬老の日" },
-                new Holiday { Date = new DateTime(currentMonth.Year, 9, 23), Remark = "秋分の日" },
-                new Holiday { Date = new DateTime(currentMonth.Year, 10, 13), Remark = "スポーツの日" },
+                new Holiday { Date = GetNthMonday(currentMonth.Year, 9, 3), Remark = "敬老の日" },
+                new Holiday { Date = new DateTime(currentMonth.Year, 9, (int)(23.2488 + 0.242194 * (currentMonth.Year - 1980)) - (currentMonth.Year - 1980) / 4), Remark = "秋分の日" },
+                new Holiday { Date = GetNthMonday(currentMonth.Year, 10, 2), Remark = "スポーツの日" },
                 new Holiday { Date = new DateTime(currentMonth.Year, 11, 3), Remark = "文化の日" },
                 new Holiday { Date = new DateTime(currentMonth.Year, 11, 23), Remark = "勤労感謝の日" },
                 new Holiday { Date = GetSecondMondayOfJanuary(currentMonth.Year), Remark = "成人の日" }
@@ -244,7 +244,7 @@ namespace らくカレ
                 string[] lines = savedNotes.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
                 foreach (var line in lines)
                 {
-                    string[] parts = line.Split('|');
+                    string[] parts = line.Split('|', 2);
                     if (parts.Length == 2 && DateTime.TryParseExact(parts[0], "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime date))
                     {
                         notes[date] = parts[1].Replace("\\n", "\n");
@@ -299,9 +299,13 @@ namespace らくカレ
 
         private bool IsSubstituteHoliday(DateTime date, List<Holiday> holidays)
         {
-            if (date.DayOfWeek == DayOfWeek.Monday)
+            if (date.DayOfWeek != DayOfWeek.Sunday)
             {
                 var previousDay = date.AddDays(-1);
+                while (previousDay.DayOfWeek != DayOfWeek.Sunday && holidays.Any(h => h.Date == previousDay))
+                {
+                    previousDay = previousDay.AddDays(-1);
+                }
                 if (holidays.Any(h => h.Date == previousDay) && previousDay.DayOfWeek == DayOfWeek.Sunday)
                 {
                     return true;
@@ -329,6 +333,13 @@ namespace らくカレ
                 daysUntilFirstMonday += 7;
             }
             return firstDayOfJanuary.AddDays(daysUntilFirstMonday + 7);
+        }
+
+        private DateTime GetNthMonday(int year, int month, int n)
+        {
+            DateTime firstDayOfMonth = new DateTime(year, month, 1);
+            int daysUntilFirstMonday = ((int)DayOfWeek.Monday - (int)firstDayOfMonth.DayOfWeek + 7) % 7;
+            return firstDayOfMonth.AddDays(daysUntilFirstMonday + 7 * (n - 1));
         }
 
         private void SaveNotesToFile()
@@ -401,7 +412,7 @@ namespace らくカレ
                 {
                     Calendar.AppendLine("BEGIN:VEVENT");
                     Calendar.AppendLine($"DTSTART:{note.Key:yyyyMMdd}T000000Z");
-                    Calendar.AppendLine($"SUMMARY:{note.Value}");
+                    Calendar.AppendLine($"SUMMARY:{note.Value.Replace("\r", "").Replace("\n", "\\n")}");
                     Calendar.AppendLine("END:VEVENT");
                 }
 
@@ -428,7 +439,12 @@ namespace らくカレ
 
                 foreach (var line in lines)
                 {
-                    if (line.StartsWith("DTSTART:"))
+                    if (line.StartsWith("BEGIN:VEVENT"))
+                    {
+                        currentDate = null;
+                        currentSummary = "";
+                    }
+                    else if (line.StartsWith("DTSTART:"))
                     {
                         if (DateTime.TryParseExact(line.Substring(8, 8), "yyyyMMdd", null, DateTimeStyles.None, out DateTime date))
                         {
@@ -437,7 +453,7 @@ namespace らくカレ
                     }
                     else if (line.StartsWith("SUMMARY:"))
                     {
-                        currentSummary = line.Substring(8);
+                        currentSummary = line.Substring(8).Replace("\\n", "\n");
                     }
                     else if (line.StartsWith("END:VEVENT") && currentDate.HasValue)
                     {
