@@ -1,6 +1,7 @@
 using Microsoft.Win32;
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -8,8 +9,6 @@ using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using Ap = System.Diagnostics.Process;
-using Env = System.Environment;
 
 namespace らくカレ
 {
@@ -63,10 +62,10 @@ namespace らくカレ
                 if (appPath == "") { return; }
                 try
                 {
-                    string adir = Env.CurrentDirectory;
-                    Env.CurrentDirectory = Path.GetDirectoryName(appPath);
-                    Ap.Start(appPath, appPar);
-                    Env.CurrentDirectory = adir;
+                    string originalDirectory = Environment.CurrentDirectory;
+                    Environment.CurrentDirectory = Path.GetDirectoryName(appPath);
+                    Process.Start(appPath, appPar);
+                    Environment.CurrentDirectory = originalDirectory;
                 }
                 catch (Exception ex)
                 {
@@ -189,7 +188,7 @@ namespace らくカレ
             // 今月のメッセージ
             DateTime today = DateTime.Today;
             string key = today.Month.ToString();
-            var dailyMessages = new Dictionary<string, string>
+            var monthlyMessages = new Dictionary<string, string>
 {
     { "1", "1日 年賀・初詣で  2日 初荷、初夢、書き始め  5日 小寒\r\n6日 官庁御用始め  7日 七草\r\n11日 鏡開き・蔵開き  17日 土用・防災ボランティアの日  20日 大寒" },
     { "2", "2日 節分・豆まき  3日 立春  14日 聖バレンタインデー" },
@@ -205,9 +204,9 @@ namespace らくカレ
     { "12", "クリスマス" }
 };
 
-            if (dailyMessages.TryGetValue(key, out string todayMessage))
+            if (monthlyMessages.TryGetValue(key, out string monthlyMessage))
             {
-                MessageArea.Text = todayMessage;
+                MessageArea.Text = monthlyMessage;
             }
             else
             {
@@ -265,21 +264,21 @@ namespace らくカレ
         private void SettingsButton_Click(object sender, RoutedEventArgs e)
         {
             var messageBox = new TextBox();
-            var NewSettings = new SettingsWindow(messageBox);
-            bool? result = NewSettings.ShowDialog();
+            var settingsWindow = new SettingsWindow(messageBox);
+            settingsWindow.ShowDialog();
         }
 
         private void PrivacyPolicyButton_Click(object sender, RoutedEventArgs e)
         {
-            var NewSettings = new PrivacyPolicyWindow();
-            bool? result = NewSettings.ShowDialog();
+            var privacyPolicyWindow = new PrivacyPolicyWindow();
+            privacyPolicyWindow.ShowDialog();
         }
 
         private void VersionInfoButton_Click(object sender, RoutedEventArgs e)
         {
-            var NewWindow = new AboutWindow();
-            NewWindow.Owner = this;
-            bool? result = NewWindow.ShowDialog();
+            var aboutWindow = new AboutWindow();
+            aboutWindow.Owner = this;
+            aboutWindow.ShowDialog();
 
         }
 
@@ -486,10 +485,10 @@ namespace らくカレ
             if (appPath == "") { return; }
             try
             {
-                string adir = Env.CurrentDirectory;
-                Env.CurrentDirectory = Path.GetDirectoryName(appPath);
-                Ap.Start(appPath, appPar);
-                Env.CurrentDirectory = adir;
+                string originalDirectory = Environment.CurrentDirectory;
+                Environment.CurrentDirectory = Path.GetDirectoryName(appPath);
+                Process.Start(appPath, appPar);
+                Environment.CurrentDirectory = originalDirectory;
             }
             catch (Exception ex)
             {

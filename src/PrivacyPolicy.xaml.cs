@@ -10,15 +10,15 @@ namespace らくカレ
 
             if(Properties.Settings.Default.Theme == "0")
             {
-                this.PrivacryPolicyAppWindow.Background = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.White);
-                this.PrivacryPolicyAppWindow.Foreground = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.Black);
+                this.PrivacyPolicyAppWindow.Background = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.White);
+                this.PrivacyPolicyAppWindow.Foreground = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.Black);
                 this.textDescription.Background = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.White);
                 this.textDescription.Foreground = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.Black);
             }
             else
             {
-                this.PrivacryPolicyAppWindow.Background = new System.Windows.Media.SolidColorBrush((System.Windows.Media.Color)System.Windows.Media.ColorConverter.ConvertFromString("#1E1E1E"));
-                this.PrivacryPolicyAppWindow.Foreground = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.LightGray);
+                this.PrivacyPolicyAppWindow.Background = new System.Windows.Media.SolidColorBrush((System.Windows.Media.Color)System.Windows.Media.ColorConverter.ConvertFromString("#1E1E1E"));
+                this.PrivacyPolicyAppWindow.Foreground = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.LightGray);
                 this.textDescription.Background = new System.Windows.Media.SolidColorBrush((System.Windows.Media.Color)System.Windows.Media.ColorConverter.ConvertFromString("#1E1E1E"));
                 this.textDescription.Foreground = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.LightGray);
             }
