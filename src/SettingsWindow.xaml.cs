@@ -154,8 +154,7 @@ namespace らくカレ
                 };
             }
 
-            var value = Settings.Default.FontSize;
-            FontSizeComboBox.SelectedValue = value.ToString();
+            FontSizeComboBox.SelectedValue = Settings.Default.FontSize.ToString();
             FontSizeComboBox.InvalidateVisual();
 
             FontSizeComboBox.ItemContainerGenerator.StatusChanged += (sender, e) =>
@@ -284,11 +283,11 @@ namespace らくカレ
                 Settings.Default.Theme = ThemeComboBox.SelectedValue.ToString();
             }
             
-            Settings.Default.ExtensionMenuName = ExtensionMenuName.Text.ToString();
-            Settings.Default.ExtensionMenuAppPath = ExtensionMenuAppPath.Text.ToString();
-            Settings.Default.ExtensionMenuAppParameter = ExtensionMenuAppParameter.Text.ToString();
-            Settings.Default.StartupPath = StartupPath.Text.ToString();
-            Settings.Default.StartupParameter = StartupParameter.Text.ToString();
+            Settings.Default.ExtensionMenuName = ExtensionMenuName.Text;
+            Settings.Default.ExtensionMenuAppPath = ExtensionMenuAppPath.Text;
+            Settings.Default.ExtensionMenuAppParameter = ExtensionMenuAppParameter.Text;
+            Settings.Default.StartupPath = StartupPath.Text;
+            Settings.Default.StartupParameter = StartupParameter.Text;
             
             Settings.Default.Save();
 
